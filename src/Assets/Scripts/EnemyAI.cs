@@ -69,7 +69,7 @@ public class EnemyAI : MonoBehaviour
 					_auxVector3aux = (_auxVector3 - _transform.position).normalized * 5f;
 				}
 				_auxVector3 += _auxVector3aux;
-				_speed = _attackDistance;
+				_speed = _attackSpeed;
 			}
 			else
 			{
