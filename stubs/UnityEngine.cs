@@ -35,19 +35,10 @@ namespace UnityEngine
 		public override string ToString() { return string.Format( "({0:0.##}, {1:0.##}, {2:0.##})", x, y, z ); }
 	}
 
+	// No drawing here: a colour is a plain value.
 	public struct Color
 	{
-		public float r, g, b;
-
-		public Color( float r, float g, float b )
-		{
-			this.r = r;
-			this.g = g;
-			this.b = b;
-		}
-
-		public static Color white { get { return new Color( 1, 1, 1 ); } }
-		public static Color yellow { get { return new Color( 1, 0.92f, 0.016f ); } }
+		public static Color white, yellow;
 	}
 
 	public static class Mathf
