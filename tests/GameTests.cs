@@ -49,10 +49,13 @@ public class GameTests
 	[Fact]
 	public void BootLoadsSavedSettingsInsteadOfTheDefaults()
 	{
+		Boot( "press OPTIONS", "press VIBRATE_OPTIONS", "press VOLUME_OPTIONS" );
+		Assert.Equal( new[] { 1, 0, 0 }, new[] { "_saveData", "_volume", "_vibration" }.Select( PlayerPrefs.GetInt ) );
 		Engine.Reset();
 		PlayerPrefs.SetInt( "_saveData", 1 );
 		Program.Boot( 720, 1280 );
-		Assert.False( manager.getVibration() );
+		Assert.False( manager.getVibration() || manager.getVolume() );
+		Assert.Equal( 0, AudioListener.volume );
 	}
 
 	[Fact]

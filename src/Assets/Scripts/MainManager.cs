@@ -50,6 +50,7 @@ public class MainManager : Singleton<MainManager>
 		{
 			resetSaveData();
 		}
+		setVolume( _volume );
 		_enemies = new TEnemy[3];
 		_enemies[0].speed				= 6;
 		_enemies[0].attackDistance		= 2;
@@ -112,6 +113,7 @@ public class MainManager : Singleton<MainManager>
 	public void setVibration( bool vibration )
 	{
 		_vibration = vibration;
+		saveData();
 	}
 	public bool getVibration()
 	{
@@ -133,6 +135,7 @@ public class MainManager : Singleton<MainManager>
 		{
 			AudioListener.volume = 1;
 		}
+		saveData();
 	}
 	public bool getVolume()
 	{
