@@ -100,7 +100,7 @@ public static class Program
 		}
 		else
 		{
-			s += " " + ( m.getModeGame() ? "2" : "1" ) + " player(s), difficulty " + m.getDificult() + ", skin " + m.getSkin() + ", vibration " + m.getVibration()
+			s += " " + ( m.getModeGame() ? "2" : "1" ) + " player(s), difficulty " + m.getDifficult() + ", skin " + m.getSkin() + ", vibration " + m.getVibration()
 				+ ", volume " + m.getVolume() + ", listener " + AudioListener.volume;
 			if( checkmarks[0] )
 				s += ", checkmarks " + checkmarks[0].depth + " " + checkmarks[1].depth;

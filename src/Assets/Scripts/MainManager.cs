@@ -6,7 +6,7 @@ public class MainManager : Singleton<MainManager>
 	{
 		public float speed;
 		public float attackDistance;
-		public float attactSpeed;
+		public float attackSpeed;
 	}
 
 	public	TEnemy[]		_enemies;
@@ -33,14 +33,14 @@ public class MainManager : Singleton<MainManager>
 		*/
 	private bool 	_volume = true;
 	private bool 	_vibration = true;
-	private	int		_dificult = 1;
+	private	int		_difficult = 1;
 	private	int		_skin = 1;
 	private bool	_publi = true;
 
 	public AudioClip	_menuAudio;
 	public AudioClip	_gameAudio;
 
-	private bool		charboost = false;
+	private bool		chartboost = false;
 
 	void Start ()
 	{
@@ -54,13 +54,13 @@ public class MainManager : Singleton<MainManager>
 		_enemies = new TEnemy[3];
 		_enemies[0].speed				= 6;
 		_enemies[0].attackDistance		= 2;
-		_enemies[0].attactSpeed			= 7;
+		_enemies[0].attackSpeed			= 7;
 		_enemies[1].speed				= 7;
 		_enemies[1].attackDistance		= 3;
-		_enemies[1].attactSpeed			= 8;
+		_enemies[1].attackSpeed			= 8;
 		_enemies[2].speed				= 8;
 		_enemies[2].attackDistance		= 4;
-		_enemies[2].attactSpeed			= 9;
+		_enemies[2].attackSpeed			= 9;
 	}
 
 	public void setModeGame( bool modeGame )
@@ -93,13 +93,13 @@ public class MainManager : Singleton<MainManager>
 		return _maxGoals;
 	}
 	
-	public void setDifficult( int dificult )
+	public void setDifficult( int difficult )
 	{
-		_dificult = dificult;
+		_difficult = difficult;
 	}
-	public int getDificult()
+	public int getDifficult()
 	{
-		return _dificult;
+		return _difficult;
 	}
 	public void setSkin( int skin )
 	{
@@ -232,12 +232,12 @@ public class MainManager : Singleton<MainManager>
 		GameObject auxGameObject;
 		auxGameObject = GameObject.FindWithTag("Player2");
 		auxGameObject.GetComponent<MyFirstTouch>().enabled = false;
-		auxGameObject.GetComponent<EnemyAI>().setProperties( _enemies[_dificult-1].speed, _enemies[_dificult-1].attackDistance, _enemies[_dificult-1].attactSpeed );
+		auxGameObject.GetComponent<EnemyAI>().setProperties( _enemies[_difficult-1].speed, _enemies[_difficult-1].attackDistance, _enemies[_difficult-1].attackSpeed );
 	}
 	
 	public void showPubli()
 	{
-		if(!charboost) {
+		if(!chartboost) {
 			AdmobAd.Instance().LoadInterstitialAd();
 			AdmobAd.Instance().ShowInterstitialAd();
 		}
@@ -248,6 +248,6 @@ public class MainManager : Singleton<MainManager>
 		}
 		
 
-		charboost = !charboost;
+		chartboost = !chartboost;
 	}
 }
