@@ -5,9 +5,9 @@ public class BorderSeparation : MonoBehaviour
 	public bool		_leftBorder = true;
 	void Start ()
 	{
-		float posY = ((float)Screen.height/(float)Screen.width);
-		float pos = posY - 16f/9f;
-		Debug.Log (pos+" = "+posY+"-"+16f/9f);
+		float screenRatio = ((float)Screen.height/(float)Screen.width);
+		float pos = screenRatio - 16f/9f;
+		Debug.Log (pos+" = "+screenRatio+"-"+16f/9f);
 		if( _leftBorder )
 			transform.position = new Vector3 ( -6.2f+pos, transform.position.y, transform.position.z );
 		else

@@ -30,7 +30,7 @@ public class GoalScript : MonoBehaviour
 
 			goalTexture.gameObject.SetActive( true );
 
-			int a = int.Parse(score.text) + 1;
+			int goals = int.Parse(score.text) + 1;
 			if( _player == GoalScript.goalPlayer.Player1 )
 			{
 				Singleton<MainManager>.Instance.addScorePlayer1();
@@ -39,7 +39,7 @@ public class GoalScript : MonoBehaviour
 			{
 				Singleton<MainManager>.Instance.addScorePlayer2();
 			}
-			score.text = a.ToString();
+			score.text = goals.ToString();
 			other.gameObject.rigidbody.velocity = Vector3.zero;
 			other.gameObject.rigidbody.angularVelocity = Vector3.zero;
 			other.gameObject.transform.position = start.position;
@@ -51,7 +51,7 @@ public class GoalScript : MonoBehaviour
 				enemy.transform.GetChild(i).position = startEnemy.position;
 			}
 			Invoke ( "hiddenGoalTexture", 0.7f );
-			if( a > Singleton<MainManager>.Instance._maxGoals )
+			if( goals > Singleton<MainManager>.Instance._maxGoals )
 			{
 				_victoryPanel.SetActive( true );
 				Time.timeScale = 0;
