@@ -6,10 +6,9 @@ using UnityEngine;
 public class Gesture
 {
 	public GameObject pickObject;
-	internal Vector3 startPoint, point;
+	internal Vector3 point;
 
 	public Vector3 GetTouchToWordlPoint( float z ) { return point; }
-	public float GetSwipeOrDragAngle() { return (float)( Math.Atan2( point.z - startPoint.z, point.x - startPoint.x ) * 180 / Math.PI ); }
 }
 
 public class EasyTouch
@@ -19,7 +18,7 @@ public class EasyTouch
 	// A whole drag of pickObject, grabbed at from and let go at to.
 	public static void Drag( GameObject pickObject, Vector3 from, Vector3 to )
 	{
-		Gesture gesture = new Gesture { pickObject = pickObject, startPoint = from, point = from };
+		Gesture gesture = new Gesture { pickObject = pickObject, point = from };
 		On_DragStart?.Invoke( gesture );
 		gesture.point = to;
 		On_Drag?.Invoke( gesture );

@@ -5,7 +5,7 @@ public class BorderSeparation : MonoBehaviour
 	public bool		_leftBorder = true;
 	void Start ()
 	{
-		float screenRatio = ((float)Screen.height/(float)Screen.width);
+		float screenRatio = (float)Screen.height/Screen.width;
 		float pos = screenRatio - 16f/9f;
 		Debug.Log (pos+" = "+screenRatio+"-"+16f/9f);
 		if( _leftBorder )

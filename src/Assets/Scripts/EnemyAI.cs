@@ -85,9 +85,7 @@ public class EnemyAI : MonoBehaviour
 			_speed = _defaultSpeed;
 		}
 
-		Vector3 dirMove = Vector3.zero;
-
-		dirMove = (_auxVector3-_transform.position) * _speed * Time.deltaTime ;
+		Vector3 dirMove = (_auxVector3-_transform.position) * _speed * Time.deltaTime ;
 		dirMove = new Vector3( dirMove.x, 0, dirMove.z);
 		_transform.Translate(dirMove, Space.World); 
 		_puckPositionPrevia = _puck.position;

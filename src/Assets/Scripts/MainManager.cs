@@ -177,8 +177,7 @@ public class MainManager : Singleton<MainManager>
 	
 	void OnLevelWasLoaded( int level )
 	{
-		Scenes auxScene = (Scenes)level;
-		switch( auxScene )
+		switch( (Scenes)level )
 		{
 		case Scenes.eNone:
 			break;

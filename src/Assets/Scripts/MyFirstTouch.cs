@@ -67,7 +67,6 @@ public class MyFirstTouch : MonoBehaviour
 			if( !isInLimitsZ( dest) )
 				dest.z = gameObject.transform.position.z;
 			gameObject.transform.position = dest;
-			float angle = gesture.GetSwipeOrDragAngle(); 
 			gameObject.rigidbody.velocity = Vector3.zero;
 		}
 	}
